@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class Turret_Base : MonoBehaviour
+{
+
+	public GameObject myUpgrade;
+
+	public int myUpgradeCost;
+
+	public string myUpgradeName = string.Empty;
+
+	public bool radarExists;
+
+	public SphereCollider sphere;
+
+	public virtual void UpdateRadius( float ext )
+	{
+		// Scales the collider of the first object named "Turret" in the scene, not this turret's
+		// own collider.
+		sphere = GameObject.Find( "Turret" ).GetComponent<SphereCollider>();
+		sphere.radius = sphere.radius * ext;
+	}
+
+	public virtual void Main() {}
+}
