@@ -14,6 +14,18 @@ public class Turret_Base : MonoBehaviour
 
 	public SphereCollider sphere;
 
+	public virtual void Start() {}
+
+	public virtual void Update() {}
+
+	public virtual void OnTriggerEnter( Collider other ) {}
+
+	public virtual void OnTriggerExit( Collider other ) {}
+
+	public virtual void CalculateAimPosition( Vector3 targetPos ) {}
+
+	public virtual void FireProjectile() {}
+
 	public virtual void UpdateRadius( float ext )
 	{
 		// Scales the collider of the first object named "Turret" in the scene, not this turret's
