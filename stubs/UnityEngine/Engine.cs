@@ -287,7 +287,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// <summary>The engine's own state is copied whole; a script's public, serialized fields only.</summary>
+		/// <summary>The engine's own state is copied whole; a script's public fields only, as the engine saves no others.</summary>
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
@@ -295,7 +295,7 @@ namespace UnityEngine
 				if (t == typeof(MonoBehaviour)) continue;
 				bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (engine || (f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0))
+					if (engine || f.IsPublic)
 						f.SetValue(to, Remap(f.GetValue(from), map));
 			}
 		}
