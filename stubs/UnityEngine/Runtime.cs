@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1;
 	}
 
-	public enum TouchPhase { Began, Moved }
+	public enum TouchPhase { Moved }
 
 	public struct Touch
 	{
