@@ -8,8 +8,7 @@ public class ControlTests
 	[Fact]
 	public void SpeedAndPauseButtonsSetTheGameSpeedAndSettingsOpensItsPanel()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		GameObject speed = GameObject.Find("SpeedButton"), pause = GameObject.Find("PauseButton");
 		Sprite[] sprites = speed.GetComponent<GameSpeed>().sprite;
 		speed.SendMessage("OnMouseDown");
@@ -17,6 +16,7 @@ public class ControlTests
 		Assert.Same(sprites[1], speed.GetComponent<Image>().sprite);
 		speed.SendMessage("OnMouseDown");
 		Assert.Equal(3, Time.timeScale);
+		Assert.Same(sprites[2], speed.GetComponent<Image>().sprite);
 		pause.SendMessage("OnMouseDown");
 		Assert.Equal(0, Time.timeScale);
 		Assert.Same(sprites[1], pause.GetComponent<Image>().sprite);
@@ -42,8 +42,7 @@ public class ControlTests
 	[Fact]
 	public void ABlockedPauseButtonIgnoresClicksAndPauseOnSettingsNeverResumes()
 	{
-		LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		Play.Started();
 		GameObject pause = GameObject.Find("PauseButton");
 		pause.SendMessage("SetBlock");
 		pause.SendMessage("OnMouseDown");
@@ -60,8 +59,7 @@ public class ControlTests
 	[Fact]
 	public void OneFingerPansTwoFingersTiltOrZoomAndTheHazeFollows()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Camera camera = levelMaster.mainCamera;
 		Transform haze = GameObject.Find("HazeLine").transform;
 		Vector3 start = camera.transform.position;
@@ -89,8 +87,7 @@ public class ControlTests
 	[Fact]
 	public void TheLevelCameraKeepsItsTiltZoomAndPanWithinBounds()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Camera camera = levelMaster.mainCamera;
 		Vector3 start = camera.transform.position;
 		Engine.SetTouches(Play.Finger(500, 400, 200, 0));
@@ -175,12 +172,13 @@ public class ControlTests
 		spark.AddComponent<ParticleSystem>().duration = 0.5f;
 		spark.AddComponent<ElectricitySparkDestroy>();
 
-		Play.Seconds(1);
-		Play.At(new Vector3(3, 0, -10), haze.transform.position);
-		Assert.Equal(30, haze.transform.eulerAngles.y, 2);
+		Engine.Frame(0.02f);
 		Vector3 onPlane = camera.worldToCameraMatrix.MultiplyPoint(oblique.plane.position);
 		Vector4 clip = camera.projectionMatrix * new Vector4(onPlane.x, onPlane.y, onPlane.z, 1);
 		Assert.Equal(-1, clip.z / clip.w, 3);
+		Play.Seconds(0.98f);
+		Play.At(new Vector3(3, 0, -10), haze.transform.position);
+		Assert.Equal(30, haze.transform.eulerAngles.y, 2);
 		Play.At(target.position, follow.transform.position);
 		Play.At(target.forward, follow.transform.forward);
 		Play.At(new Vector3(0, 40, 0), axes.body.localEulerAngles);

@@ -64,8 +64,7 @@ public class LevelTests
 	[Fact]
 	public void AWaveSpawnsItsTotalApartAndTheNextStartsAfterTheIntermission()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Assert.Equal(3, levelMaster.enemyCount);
 		Assert.Single(Play.Tagged("Enemy"));
 		Assert.Equal(0.5f, Play.Tagged("Enemy")[0].transform.position.y);
@@ -115,8 +114,7 @@ public class LevelTests
 	[Fact]
 	public void WinningTheLevelAtBuildIndex8EndsTheGame()
 	{
-		LevelMaster levelMaster = LevelScene.Load(8);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started(8);
 		levelMaster.FinishLevel(1);
 		Assert.Equal((1, 1, 8), (PlayerPrefs.GetInt("Win"), PlayerPrefs.GetInt("GameOver"), PlayerPrefs.GetInt("LevelsDone")));
 	}
@@ -137,8 +135,7 @@ public class LevelTests
 	[Fact]
 	public void BothGridsAreBuiltFromTheLevelLayoutsAndEveryEnemyGetsANewPath()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Transform turretHexes = levelMaster.hexGrids.transform, pathHexes = GameObject.Find("enemyPathGrid").transform;
 		Assert.False(levelMaster.hexGrids.activeSelf);
 		Assert.Null(GameObject.Find("turretHexGrid/3-4"));
@@ -156,8 +153,7 @@ public class LevelTests
 	[Fact]
 	public void DraggingAnAffordableButtonOntoAnOpenHexPlacesTheTurretAndChargesIt()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Vector3 pixel = Play.Over(levelMaster, "3-4");
 		Play.Drag(levelMaster, 0, pixel, hold: true);
 		Transform hex = levelMaster.hexGrids.transform.Find("3-4");
@@ -186,8 +182,7 @@ public class LevelTests
 	[Fact]
 	public void AGreyedButtonOrAReleaseOffTheGridPlacesNothing()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Play.Drag(levelMaster, 4, Play.Over(levelMaster, "2-4"), hold: true);
 		Assert.False(levelMaster.hexGrids.activeSelf);
 		Engine.SetMouse(Play.Over(levelMaster, "2-4"), false);
@@ -202,10 +197,7 @@ public class LevelTests
 	[Fact]
 	public void AThreeHexTurretTakesTheHoveredHexAndTheFirstOpenAdjacentPair()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
-		levelMaster.cashCount = 5000;
-		levelMaster.UpdateGUI();
+		LevelMaster levelMaster = Play.Started(cash: 5000);
 		Play.Drag(levelMaster, 1, Play.Over(levelMaster, "2-4"), hold: true);
 		Assert.Equal(new[] { "2-3", "2-4", "3-4" }, Play.Selected());
 		Engine.SetMouse(Play.Over(levelMaster, "2-5"), true);
@@ -220,7 +212,9 @@ public class LevelTests
 		Engine.SetMouse(Play.Over(levelMaster, "2-4"), false);
 		Engine.Frame(0.02f);
 		Transform[] hexes = new[] { "1-3", "1-4", "2-4" }.Select(levelMaster.hexGrids.transform.Find).ToArray();
-		Play.At(new Vector3(hexes.Average(h => h.position.x), 0, hexes.Average(h => h.position.z)), GameObject.Find("Turret_Laser(Clone)").transform.position);
+		Transform laser = GameObject.Find("Turret_Laser(Clone)").transform;
+		Play.At(new Vector3(hexes.Average(h => h.position.x), 0, hexes.Average(h => h.position.z)), laser.position);
+		Play.At((hexes[2].position - laser.position).normalized, laser.forward);
 		Assert.All(hexes, h => Assert.Equal("PlacementPlane_Taken", h.tag));
 		Assert.Equal(5000 - 365, levelMaster.cashCount);
 	}
@@ -228,10 +222,7 @@ public class LevelTests
 	[Fact]
 	public void ASevenHexTurretNeedsAllSixNeighboursOpen()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
-		levelMaster.cashCount = 5000;
-		levelMaster.UpdateGUI();
+		LevelMaster levelMaster = Play.Started(cash: 5000);
 		// Column 0 holds no turret hex, so 1-4 lacks three neighbours.
 		Play.Drag(levelMaster, 4, Play.Over(levelMaster, "1-4"), hold: true);
 		Assert.Equal(new[] { "1-3", "1-4", "1-5", "2-4" }, Play.Selected());
@@ -248,8 +239,7 @@ public class LevelTests
 	[Fact]
 	public void TheUpgradePanelReplacesThePlacedTurretByItsUpgradeOnConfirm()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Play.Drag(levelMaster, 0, Play.Over(levelMaster, "3-4"));
 		Transform cannon = GameObject.Find("Turret_Cannon(Clone)/Turret").transform;
 		Vector3 pose = cannon.position;

@@ -9,6 +9,19 @@ using Xunit;
 /// <summary>Drives the engine stand-in the way the engine would: frames, the mouse and touches.</summary>
 static class Play
 {
+	/// <summary>Loads a level and runs its first frame; a cash amount, when given, replaces the starting cash.</summary>
+	public static LevelMaster Started(int level = 1, int cash = 0)
+	{
+		LevelMaster levelMaster = LevelScene.Load(level);
+		Engine.Frame(0.02f);
+		if (cash > 0)
+		{
+			levelMaster.cashCount = cash;
+			levelMaster.UpdateGUI();
+		}
+		return levelMaster;
+	}
+
 	public static void Seconds(float seconds)
 	{
 		for (int i = 0; i < (int)System.Math.Round(seconds * 50); i++)

@@ -39,7 +39,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void EnlilShotFreezesAUnitAndTheEnemyCountNeverGoesBelowZero()
+	public void DifficultyScalesHealthAndScoreEnlilShotFreezesAndTheEnemyCountStaysAtZero()
 	{
 		Enemy_FloatingUnit unit = FirstEnemy(out LevelMaster levelMaster);
 		unit.gameObject.SendMessage("EnlilShot");
@@ -47,16 +47,21 @@ public class UnitTests
 		Play.Seconds(1);
 		Play.At(frozen, unit.transform.position);
 		Assert.True(unit.freezeShieldUp);
+
+		levelMaster.difficultyMultiplier = 2;
+		Enemy_FloatingUnit tough = Play.Spawn((GameObject)Resources.Load("Enemy_Belenor"), new Vector3(20, 0.5f, 0)).GetComponent<Enemy_FloatingUnit>();
+		Assert.Equal(160, tough.health);
 		levelMaster.enemyCount = 0;
-		unit.gameObject.SendMessage("Explode");
+		int score = levelMaster.scoreCount;
+		tough.gameObject.SendMessage("Explode");
 		Assert.Equal(0, levelMaster.enemyCount);
+		Assert.Equal(score + 160 + 110 * 2, levelMaster.scoreCount);
 	}
 
 	[Fact]
 	public void AnAttackJetFliesForwardSmokesFrom75PercentAndExplodesWithItsReward()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		levelMaster.difficultyMultiplier = 2;
 		AttackJet jet = Play.Spawn((GameObject)Resources.Load("Enemy_Banshee"), new Vector3(0, 0.5f, 20)).GetComponent<AttackJet>();
 		Engine.Frame(0.02f);
@@ -80,8 +85,7 @@ public class UnitTests
 	[Fact]
 	public void ACannonTakesTheFirstEnemyInRangeAndItsShellsDamageIt()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Turret_Cannon cannon = TurretAt<Turret_Cannon>(levelMaster, 0, new Vector3(0.5f, 0, 4));
 		Enemy_FloatingUnit first = Play.Tagged("Enemy")[0].GetComponent<Enemy_FloatingUnit>();
 		Assert.True(Play.Until(() => cannon.myTarget != null, 5));
@@ -136,8 +140,7 @@ public class UnitTests
 	[Fact]
 	public void ATiamatShieldTurnsTheCyclotronAwayAndTheCoolingLaserOnlyShowsItsBeam()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Enemy_FloatingUnit shielded = Play.Spawn((GameObject)Resources.Load("Enemy_Dorcha_Shield"), new Vector3(20, 0.5f, 0)).GetComponent<Enemy_FloatingUnit>();
 		float health = shielded.health;
 		CyclotronLaserScript cyclotron = TurretAt<CyclotronLaserScript>(levelMaster, 5, new Vector3(20, 0, -2));
@@ -167,8 +170,7 @@ public class UnitTests
 	[Fact]
 	public void ARadarDoublesTheRangeOfATurretInItsRangeOnlyOnce()
 	{
-		LevelMaster levelMaster = LevelScene.Load(1);
-		Engine.Frame(0.02f);
+		LevelMaster levelMaster = Play.Started();
 		Turret_Cannon cannon = TurretAt<Turret_Cannon>(levelMaster, 0, new Vector3(-3, 0, 0));
 		SphereCollider range = cannon.GetComponent<SphereCollider>();
 		TurretAt<RadarScript>(levelMaster, 6, new Vector3(-3, 0, 4));
