@@ -184,7 +184,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static IEnumerable<Collider> Colliders()
+		internal static List<Collider> Colliders()
 		{
 			return objects.SelectMany(o => o.components).OfType<Collider>().Where(c => c.live).ToList();
 		}
@@ -202,7 +202,7 @@ namespace UnityEngine
 				body.force = Vector3.zero;
 				body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 			}
-			List<Collider> all = Colliders().ToList();
+			List<Collider> all = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)

@@ -126,15 +126,18 @@ public class UnitTests
 	}
 
 	[Theory]
-	[InlineData(1)]
-	[InlineData(3)]
-	[InlineData(4)]
-	[InlineData(5)]
-	public void EachDamagingLaserHurtsTheEnemyInItsRange(int structure)
+	[InlineData(1, 0.5f)]
+	[InlineData(3, 1)]
+	[InlineData(4, 1)]
+	[InlineData(5, 1)]
+	public void EachDamagingLaserHurtsTheEnemyInItsRangeOncePerReload(int structure, float reload)
 	{
 		Enemy_FloatingUnit unit = FirstEnemy(out LevelMaster levelMaster, 0.1f);
 		TurretAt<Turret_Base>(levelMaster, structure, unit.transform.position + new Vector3(0, -0.5f, -5));
 		Assert.True(Play.Until(() => unit.health < 80, 2));
+		float first = Time.time, health = unit.health;
+		Assert.True(Play.Until(() => unit.health < health, 2));
+		Assert.Equal(reload, Time.time - first, 1);
 	}
 
 	[Fact]
