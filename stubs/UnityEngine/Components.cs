@@ -1,6 +1,7 @@
 // Stand-ins for the engine's rendering, camera, HUD, audio and particle components. Nothing is
 // drawn or played: they keep the state that the scripts set and read.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -68,8 +69,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				GameObject o = Engine.objects.Find(g => g.activeInHierarchy && g.tag == "MainCamera" && g.GetComponent<Camera>() is Camera c && c.enabled);
-				return o == null ? null : o.GetComponent<Camera>();
+				return Engine.objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 			}
 		}
 

@@ -108,16 +108,16 @@ namespace UnityEngine
 			Broadcast("Update");
 			RunInvokes();
 			Broadcast("LateUpdate");
-			foreach (GameObject o in objects.ToArray())
-				if (o.activeInHierarchy && o.GetComponent<Camera>() is Camera c && c.enabled)
-					foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToArray())
-						if (b.started && b.enabled) Call(b, "OnPreCull", null);
+			foreach (Camera c in Live<Camera>().FindAll(c => c.enabled))
+				foreach (MonoBehaviour b in c.gameObject.components.OfType<MonoBehaviour>().ToArray())
+					if (b.started && b.enabled) Call(b, "OnPreCull", null);
 			Flush();
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		/// <summary>The components of type T on the active objects of the scene.</summary>
+		static List<T> Live<T>() where T : Component
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToList();
 		}
 
 		static void Awake(MonoBehaviour b)
@@ -129,7 +129,7 @@ namespace UnityEngine
 
 		static void StartPending()
 		{
-			List<MonoBehaviour> pending = Behaviours().FindAll(b => !b.started && b.enabled);
+			List<MonoBehaviour> pending = Live<MonoBehaviour>().FindAll(b => !b.started && b.enabled);
 			pending.ForEach(Awake);
 			foreach (MonoBehaviour b in pending)
 			{
@@ -140,7 +140,7 @@ namespace UnityEngine
 
 		static void Broadcast(string message)
 		{
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in Live<MonoBehaviour>())
 				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
 					Call(b, message, null);
 		}
@@ -186,7 +186,7 @@ namespace UnityEngine
 
 		internal static List<Collider> Colliders()
 		{
-			return objects.SelectMany(o => o.components).OfType<Collider>().Where(c => c.live).ToList();
+			return Live<Collider>().FindAll(c => c.live);
 		}
 
 		static bool Moves(Collider c)
@@ -196,7 +196,7 @@ namespace UnityEngine
 
 		static void PhysicsStep()
 		{
-			foreach (Rigidbody body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody>().ToList())
+			foreach (Rigidbody body in Live<Rigidbody>())
 			{
 				body.velocity = body.velocity + body.force * Time.deltaTime;
 				body.force = Vector3.zero;
@@ -220,10 +220,8 @@ namespace UnityEngine
 
 		static void Trigger(string message, Collider a, Collider b)
 		{
-			foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToArray())
-				Call(m, message, b);
-			foreach (MonoBehaviour m in b.gameObject.components.OfType<MonoBehaviour>().ToArray())
-				Call(m, message, a);
+			a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static void Flush()
