@@ -97,17 +97,12 @@ public static class LevelScene
 		levelMaster.allStructures = Turrets();
 		levelMaster.allButtons = new GameObject[buttonNames.Length];
 		for (int i = 0; i < buttonNames.Length; i++)
-		{
 			levelMaster.allButtons[i] = Button(buttonNames[i], null, new Rect(12 + 126 * i, 10, 120, 60));
-			BtnMouseClick click = levelMaster.allButtons[i].AddComponent<BtnMouseClick>();
-			click.normalColor = onColor;
-			click.hoverColor = offColor;
-		}
 
 		Sprite[] sprites = { new Sprite(), new Sprite(), new Sprite() };
-		Make("SpeedButton").AddComponent<Image>().gameObject.AddComponent<GameSpeed>().sprite = sprites;
-		Make("PauseButton").AddComponent<Image>().gameObject.AddComponent<PauseBtnScript>().sprite = sprites;
-		Make("SettingsButton").AddComponent<Image>().gameObject.AddComponent<Settings>().SettingsPanel = cameraMove.settingsPanel;
+		Button("SpeedButton", null, new Rect(820, 698, 60, 60)).AddComponent<Image>().gameObject.AddComponent<GameSpeed>().sprite = sprites;
+		Button("PauseButton", null, new Rect(886, 698, 60, 60)).AddComponent<Image>().gameObject.AddComponent<PauseBtnScript>().sprite = sprites;
+		Button("SettingsButton", null, new Rect(952, 698, 60, 60)).AddComponent<Image>().gameObject.AddComponent<Settings>().SettingsPanel = cameraMove.settingsPanel;
 
 		Enemies();
 		return levelMaster;

@@ -1,5 +1,5 @@
 // The host-facing side of the engine stand-in: the host builds a scene with plain GameObjects, then
-// calls Frame for each frame. This file also holds the frame loop, messaging, Instantiate's copy and
+// calls Frame for each frame. This file also holds the frame loop, the pointer, messaging, Instantiate's copy and
 // the physics step that the other stand-in files hand on to.
 using System;
 using System.Collections.Generic;
@@ -27,6 +27,7 @@ namespace UnityEngine
 		static double clock;
 		static long fixedSteps;
 		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
+		static List<GUITexture> underPointer = new List<GUITexture>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		/// <summary>The scene that a script asked for with SceneManager.LoadScene, or null.</summary>
@@ -39,6 +40,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			invokes.Clear();
 			overlaps.Clear();
+			underPointer.Clear();
 			PlayerPrefs.values.Clear();
 			Resources.assets.Clear();
 			clock = 0;
@@ -92,6 +94,7 @@ namespace UnityEngine
 		public static void Frame(float step)
 		{
 			Input.mouseUp = Input.mouseWasHeld && !Input.mouseHeld;
+			bool pressed = Input.mouseHeld && !Input.mouseWasHeld;
 			Input.mouseWasHeld = Input.mouseHeld;
 			float delta = step * Time.timeScale;
 			clock += delta;
@@ -105,6 +108,7 @@ namespace UnityEngine
 				PhysicsStep();
 			}
 			Time.deltaTime = delta;
+			Pointer(pressed);
 			Broadcast("Update");
 			RunInvokes();
 			Broadcast("LateUpdate");
@@ -143,6 +147,21 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Live<MonoBehaviour>())
 				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
 					Call(b, message, null);
+		}
+
+		/// <summary>The live GUITextures that hold the mouse position are under the pointer: sends OnMouseExit to
+		/// those it left, OnMouseEnter to those it came over, and OnMouseDown when button 0 went down.</summary>
+		static void Pointer(bool pressed)
+		{
+			List<GUITexture> live = Live<GUITexture>().FindAll(t => t.enabled), now = live.FindAll(t => t.HitTest(Input.mousePosition));
+			foreach (GUITexture left in underPointer.Where(t => live.Contains(t) && !now.Contains(t)))
+				left.gameObject.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+			foreach (GUITexture t in now)
+			{
+				if (!underPointer.Contains(t)) t.gameObject.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+				if (pressed) t.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			}
+			underPointer = now;
 		}
 
 		static void RunInvokes()

@@ -9,8 +9,18 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		/// <summary>A unit box scaled and placed by the transform.</summary>
-		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		/// <summary>The world box round a unit box scaled, turned and placed by the transform.</summary>
+		public virtual Bounds bounds
+		{
+			get
+			{
+				Vector3 half = transform.lossyScale * 0.5f, x = transform.right * half.x, y = transform.up * half.y, z = transform.forward * half.z;
+				Vector3 extents = new Vector3(Abs(x.x) + Abs(y.x) + Abs(z.x), Abs(x.y) + Abs(y.y) + Abs(z.y), Abs(x.z) + Abs(y.z) + Abs(z.z));
+				return new Bounds(transform.position, extents * 2);
+			}
+		}
+
+		static float Abs(float f) { return System.MathF.Abs(f); }
 
 		internal bool live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
 	}

@@ -11,32 +11,39 @@ public class ControlTests
 		LevelMaster levelMaster = Play.Started();
 		GameObject speed = GameObject.Find("SpeedButton"), pause = GameObject.Find("PauseButton");
 		Sprite[] sprites = speed.GetComponent<GameSpeed>().sprite;
-		speed.SendMessage("OnMouseDown");
+		Play.Click(speed);
 		Assert.Equal(2, Time.timeScale);
 		Assert.Same(sprites[1], speed.GetComponent<Image>().sprite);
-		speed.SendMessage("OnMouseDown");
+		Play.Click(speed);
 		Assert.Equal(3, Time.timeScale);
 		Assert.Same(sprites[2], speed.GetComponent<Image>().sprite);
-		pause.SendMessage("OnMouseDown");
+		Play.Click(pause);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Same(sprites[1], pause.GetComponent<Image>().sprite);
-		pause.SendMessage("OnMouseDown");
+		Play.Click(pause);
 		Assert.Equal(3, Time.timeScale);
-		speed.SendMessage("OnMouseDown");
+		Play.Click(speed);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Same(sprites[0], speed.GetComponent<Image>().sprite);
 
-		GameObject.Find("SettingsButton").SendMessage("OnMouseDown");
+		Play.Click(GameObject.Find("SettingsButton"));
 		Assert.True(levelMaster.mainCamera.GetComponent<Level_CameraMove>().settingsPanel.activeSelf);
 
-		BtnMouseClick button = levelMaster.allButtons[1].GetComponent<BtnMouseClick>();
-		button.gameObject.SendMessage("OnMouseEnter");
-		Assert.Equal(button.hoverColor, button.GetComponent<GUITexture>().color);
-		button.gameObject.SendMessage("OnMouseExit");
-		Assert.Equal(button.normalColor, button.GetComponent<GUITexture>().color);
+		GameObject own = new GameObject("Btn_Own");
+		own.AddComponent<GUITexture>().pixelInset = new Rect(300, 400, 100, 50);
+		BtnMouseClick button = own.AddComponent<BtnMouseClick>();
+		button.normalColor = levelMaster.onColor;
+		button.hoverColor = levelMaster.offColor;
+		Engine.SetMouse(Play.Centre(own), false);
+		Engine.Frame(0.02f);
+		Assert.Equal(button.hoverColor, own.GetComponent<GUITexture>().color);
+		Engine.SetMouse(Vector3.zero, false);
+		Engine.Frame(0.02f);
+		Assert.Equal(button.normalColor, own.GetComponent<GUITexture>().color);
 		button.turretSelected = true;
-		button.gameObject.SendMessage("OnMouseEnter");
-		Assert.Equal(button.normalColor, button.GetComponent<GUITexture>().color);
+		Engine.SetMouse(Play.Centre(own), false);
+		Engine.Frame(0.02f);
+		Assert.Equal(button.normalColor, own.GetComponent<GUITexture>().color);
 	}
 
 	[Fact]
@@ -45,14 +52,14 @@ public class ControlTests
 		Play.Started();
 		GameObject pause = GameObject.Find("PauseButton");
 		pause.SendMessage("SetBlock");
-		pause.SendMessage("OnMouseDown");
+		Play.Click(pause);
 		Assert.Equal(1, Time.timeScale);
 		pause.SendMessage("PauseOnSettings");
 		Assert.Equal(0, Time.timeScale);
 		pause.SendMessage("PauseOnSettings");
 		Assert.Equal(0, Time.timeScale);
 		pause.SendMessage("ReleaseBlock");
-		pause.SendMessage("OnMouseDown");
+		Play.Click(pause);
 		Assert.Equal(1, Time.timeScale);
 	}
 

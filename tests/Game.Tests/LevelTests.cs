@@ -8,27 +8,39 @@ using Xunit;
 public class LevelTests
 {
 	[Fact]
-	public void StartPlacesTheDraggedCannonAndPlaysTheLevelToItsEnd()
+	public void StartPlacesTheDraggedCannonDoublesTheSpeedUpgradesItAndPlaysTheLevelToItsEnd()
+	{
+		Assert.Equal(2, Run("1", "Nothing,3").code);
+		(int code, string[] lines) = Run("1", "0,408,359", "SpeedButton,1", "upgrade,17", "UpgradePanel/Btn_Yes,18");
+		Assert.Equal(0, code);
+		Assert.EndsWith("wave 1 / 3  score 0  health 10  cash 350  speed 1", lines[0]);
+		Assert.EndsWith("cash 170  speed 1", lines[1]);
+		Assert.EndsWith("cash 170  speed 2", lines[2]);
+		int panel = Array.FindIndex(lines, line => line.EndsWith("speed 2  upgrade: Upgrade to Rocket Cannon for 300?"));
+		Assert.Equal(Cash(lines[panel]) - 300, Cash(lines[panel + 1]));
+		Assert.Contains(lines, line => line.Contains("wave 3 / 3"));
+		Assert.StartsWith("scene requested: ", lines[^2]);
+		Assert.DoesNotContain("none", lines[^2]);
+		Assert.StartsWith("Win 1  GameOver 0", lines[^1]);
+	}
+
+	static (int code, string[] lines) Run(params string[] args)
 	{
 		var output = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(output);
 		try
 		{
-			typeof(LevelScene).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "1", "0,408,359" } });
+			int code = (int)typeof(LevelScene).Assembly.EntryPoint.Invoke(null, new object[] { args });
+			return (code, output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
 		}
 		finally
 		{
 			Console.SetOut(console);
 		}
-		string[] lines = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-		Assert.EndsWith("wave 1 / 3  score 0  health 10  cash 350", lines[0]);
-		Assert.EndsWith("cash 170", lines[1]);
-		Assert.Contains(lines, line => line.Contains("wave 3 / 3"));
-		Assert.StartsWith("scene requested: ", lines[^2]);
-		Assert.DoesNotContain("none", lines[^2]);
-		Assert.StartsWith("Win 1  GameOver 0", lines[^1]);
 	}
+
+	static int Cash(string line) { return int.Parse(line.Split("cash ")[1].Split(' ')[0]); }
 
 	[Fact]
 	public void LevelStartSeedsThePlayerCarriesTheScoreOverAndShowsWaveOne()
@@ -247,14 +259,13 @@ public class LevelTests
 		Assert.True(levelMaster.upgradePanel.activeSelf);
 		Assert.Equal("Upgrade to Rocket Cannon for 300?", levelMaster.upgradeText.text);
 		Assert.Equal(levelMaster.disabledColor, levelMaster.upgradeBtn.GetComponent<GUITexture>().color);
-		GameObject.Find("UpgradePanel/Btn_No").SendMessage("OnMouseDown");
+		Play.Click(GameObject.Find("UpgradePanel/Btn_No"));
 		Assert.False(levelMaster.upgradePanel.activeSelf);
 
 		levelMaster.cashCount = 400;
 		levelMaster.ShowUpgradeGUI();
 		Assert.Equal(levelMaster.onColor, levelMaster.upgradeBtn.GetComponent<GUITexture>().color);
-		GameObject.Find("UpgradePanel/Btn_Yes").SendMessage("OnMouseDown");
-		Engine.Frame(0.02f);
+		Play.Click(GameObject.Find("UpgradePanel/Btn_Yes"));
 		Assert.True(cannon == null);
 		Play.At(pose, GameObject.Find("Turret_RocketCannon(Clone)").transform.position);
 		Assert.Equal("100", Play.Text(levelMaster.cashCounter));

@@ -65,11 +65,26 @@ static class Play
 		return Pixel(levelMaster.mainCamera, new Vector3(h.position.x, 0.105f, h.position.z - 20));
 	}
 
+	/// <summary>The pixel at the centre of the object's GUITexture.</summary>
+	public static Vector3 Centre(GameObject button)
+	{
+		Rect inset = button.GetComponent<GUITexture>().pixelInset;
+		return new Vector3(inset.x + inset.width / 2, inset.y + inset.height / 2, 0);
+	}
+
+	/// <summary>Presses and releases the pointer at the centre of the object's GUITexture, a frame each.</summary>
+	public static void Click(GameObject button)
+	{
+		Engine.SetMouse(Centre(button), true);
+		Engine.Frame(0.02f);
+		Engine.SetMouse(Centre(button), false);
+		Engine.Frame(0.02f);
+	}
+
 	/// <summary>Presses turret button b, moves to the pixel over a few frames; releases unless hold.</summary>
 	public static void Drag(LevelMaster levelMaster, int button, Vector3 to, bool hold = false)
 	{
-		Rect inset = levelMaster.allButtons[button].GetComponent<GUITexture>().pixelInset;
-		var from = new Vector3(inset.x + inset.width / 2, inset.y + inset.height / 2, 0);
+		Vector3 from = Centre(levelMaster.allButtons[button]);
 		for (int i = 0; i <= 5; i++)
 		{
 			Engine.SetMouse(Vector3.Lerp(from, to, i / 5f), true);

@@ -133,7 +133,7 @@ public class UnitTests
 	public void EachDamagingLaserHurtsTheEnemyInItsRangeOncePerReload(int structure, float reload)
 	{
 		Enemy_FloatingUnit unit = FirstEnemy(out LevelMaster levelMaster, 0.1f);
-		TurretAt<Turret_Base>(levelMaster, structure, unit.transform.position + new Vector3(0, -0.5f, -5));
+		TurretAt<Turret_Base>(levelMaster, structure, unit.transform.position + new Vector3(4, -0.5f, -4));
 		Assert.True(Play.Until(() => unit.health < 80, 2));
 		float first = Time.time, health = unit.health;
 		Assert.True(Play.Until(() => unit.health < health, 2));
