@@ -1,6 +1,6 @@
 // The host-facing side of the engine stand-in: the host builds a scene with plain GameObjects, then
-// calls Frame for each frame. This file also holds the frame loop, the pointer, messaging, Instantiate's copy and
-// the physics step that the other stand-in files hand on to.
+// calls Frame for each frame. This file also holds the frame loop, the pointer, messaging,
+// Instantiate's copy and the physics step that the other stand-in files hand on to.
 using System;
 using System.Collections.Generic;
 using System.Linq;
