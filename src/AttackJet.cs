@@ -39,6 +39,8 @@ public class AttackJet : MonoBehaviour
 	}	
 
 	public virtual void TakeDamage (float damageAmount) {
+		// A jet already shot down this frame takes no more hits, so it explodes once.
+		if (health <= 0) return;
 		health -= damageAmount;
 		// With 300 max health, smoke starts once health is at or below 225.
 		float healthPercent = health / maxHealth;

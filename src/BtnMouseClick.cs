@@ -32,7 +32,7 @@ public class BtnMouseClick : MonoBehaviour {
 	public virtual void OnMouseDown () {
 		string buildChoice = gameObject.name;
 		if (!turretSelected) {
-			GameObject.Find("_LevelMaster").SendMessage("SetBuildChoice", "Btn_Cannon");
+			GameObject.Find("_LevelMaster").SendMessage("SetBuildChoice", buildChoice);
 		}
 	}
 }

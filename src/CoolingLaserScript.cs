@@ -53,6 +53,8 @@ public class CoolingLaserScript : Turret_Base
 			// Turns by a factor of Time.deltaTime each frame with no speed multiplier, so aiming
 			// lags behind fast targets.
 			turretBall.rotation = Quaternion.Slerp( turretBall.rotation, Quaternion.LookRotation( myTarget.position - turretBall.position ), Time.deltaTime );
+			line.SetPosition( 0, turretBall.position );
+			line.SetPosition( 1, targetCenter );
 			
 			if( Time.time >= nextFireTime )
 			{
@@ -60,8 +62,6 @@ public class CoolingLaserScript : Turret_Base
 				// 0.5 seconds.
 				nextFireTime = ( Time.time + ( ( reloadTime ) * 0.1f ) );
 			}
-			// The beam endpoints are set only inside ShowLaser, so they stay where they were when
-			// the beam was first shown.
 			if( !laserOn )
 			{
 				ShowLaser();

@@ -40,6 +40,8 @@ public class Enemy_Base : MonoBehaviour
 	public virtual void FixedUpdate() {}
 
 	public virtual void TakeDamage(float damageAmount) {
+		// A unit already shot down this frame takes no more hits, so it explodes once.
+		if (health <= 0) return;
 		health -= damageAmount;
 
 		if (health <= 0) {

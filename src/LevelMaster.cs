@@ -741,9 +741,9 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void ConfirmUpgrade()
     {
-        UnityEngine.Vector3 oldPos = structureToUpgrade.transform.position;
-        UnityEngine.Quaternion newRot = structureToUpgrade.transform.rotation;
-        UnityEngine.Object.Destroy(structureToUpgrade.gameObject);
+        UnityEngine.Vector3 oldPos = focusedPlane.myStructure.transform.position;
+        UnityEngine.Quaternion newRot = focusedPlane.myStructure.transform.rotation;
+        UnityEngine.Object.Destroy(focusedPlane.myStructure);
 
         UnityEngine.GameObject newStructure = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.upgradeStructure, oldPos, newRot);
         focusedPlane.myStructure = newStructure;

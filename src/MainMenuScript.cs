@@ -32,18 +32,18 @@ public class MainMenuScript : MonoBehaviour
     {
         if (Input.touchCount == 2)
         {
-            // A gesture mode is picked only once: isZooming and isRotating are never cleared here,
-            // so the first mode chosen stays in force.
+            // A gesture mode is picked once per gesture: isZooming and isRotating are cleared when
+            // the fingers lift, so the next gesture picks again.
             if (Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved && isRotating == false && isZooming == false)
             {
                 var dotProduct = Vector2.Dot(Input.touches[0].deltaPosition.normalized, Input.touches[1].deltaPosition.normalized);
-                // Fingers moving in exactly opposite directions mean a pinch; exactly the same
-                // direction means rotation. Other angles leave the mode unset.
-                if (Mathf.Approximately(dotProduct, -1f))
+                // Fingers moving in opposite directions mean a pinch; the same direction means
+                // rotation. Fingers at right angles leave the mode unset.
+                if (dotProduct < 0)
                 {
                     isZooming = true;
                 }
-                else if (Mathf.Approximately(dotProduct, 1f))
+                else if (dotProduct > 0)
                 {
                     isRotating = true;
                 }
@@ -67,6 +67,11 @@ public class MainMenuScript : MonoBehaviour
                 // only, two degrees per pixel.
                 transform.RotateAround(rotationCenter.transform.position, Vector3.right, -2 * touch.deltaPosition.y);
             }
+        }
+        else
+        {
+            isRotating = false;
+            isZooming = false;
         }
     }
 }

@@ -50,6 +50,7 @@ public class Projectile_Cannon : MonoBehaviour {
 				if (isRocket == true) {
 					Explode();
 				}
+				return;
 			}
 			
 			if(isRocket == true) {

@@ -28,9 +28,8 @@ public class Turret_Base : MonoBehaviour
 
 	public virtual void UpdateRadius( float ext )
 	{
-		// Scales the collider of the first object named "Turret" in the scene, not this turret's
-		// own collider.
-		sphere = GameObject.Find( "Turret" ).GetComponent<SphereCollider>();
+		// Scales this turret's own range collider.
+		sphere = GetComponent<SphereCollider>();
 		sphere.radius = sphere.radius * ext;
 	}
 

@@ -214,11 +214,6 @@ namespace UnityEngine
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-
-		public static bool Approximately(float a, float b)
-		{
-			return MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8);
-		}
 	}
 
 	public static class Random

@@ -125,14 +125,16 @@ public class ControlTests
 		Camera camera = cameraObject.AddComponent<Camera>();
 		MainMenuScript menu = cameraObject.AddComponent<MainMenuScript>();
 		menu.rotationCenter = new GameObject("Center");
-		Engine.SetTouches(Play.Finger(400, 400, -10, 0), Play.Finger(600, 400, 10, 0));
+		Engine.SetTouches(Play.Finger(400, 400, -10, 1), Play.Finger(600, 400, 10, 1));
 		Engine.Frame(0.02f);
 		Assert.Equal(20, camera.fieldOfView, 3);
 		Engine.Frame(0.02f);
 		Assert.Equal(5, camera.fieldOfView);
 
-		menu.isZooming = false;
-		Engine.SetTouches(Play.Finger(400, 400, 0, 10), Play.Finger(600, 400, 0, 10));
+		// Fingers lifted, the next gesture picks its mode again.
+		Engine.SetTouches();
+		Engine.Frame(0.02f);
+		Engine.SetTouches(Play.Finger(400, 400, 0, 10), Play.Finger(600, 400, 1, 10));
 		Engine.Frame(0.02f);
 		Assert.True(menu.isRotating);
 		Play.At(Quaternion.AngleAxis(-20, Vector3.right) * new Vector3(0, 0, -10), cameraObject.transform.position);

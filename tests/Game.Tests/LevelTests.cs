@@ -253,7 +253,7 @@ public class LevelTests
 	{
 		LevelMaster levelMaster = Play.Started();
 		Play.Drag(levelMaster, 0, Play.Over(levelMaster, "3-4"));
-		Transform cannon = GameObject.Find("Turret_Cannon(Clone)/Turret").transform;
+		Transform cannon = GameObject.Find("Turret_Cannon(Clone)").transform;
 		Vector3 pose = cannon.position;
 		levelMaster.ShowUpgradeGUI();
 		Assert.True(levelMaster.upgradePanel.activeSelf);

@@ -31,6 +31,7 @@ public class UnitTests
 		unit.gameObject.SendMessage("TakeDamage", 30);
 		Assert.Equal(50, unit.health);
 		unit.gameObject.SendMessage("TakeDamage", 50f);
+		unit.gameObject.SendMessage("TakeDamage", 10f);
 		Assert.Equal(2, levelMaster.enemyCount);
 		Assert.Equal(("390", "190"), (Play.Text(levelMaster.cashCounter), Play.Text(levelMaster.scoreCounter)));
 		Engine.Frame(0.02f);
@@ -77,6 +78,7 @@ public class UnitTests
 		Assert.True(jet.smokeTrail.emit);
 		int cash = levelMaster.cashCount;
 		jet.TakeDamage(450);
+		jet.TakeDamage(10);
 		Assert.Equal(cash + 50, levelMaster.cashCount);
 		Engine.Frame(0.02f);
 		Assert.True(jet == null);
@@ -180,9 +182,13 @@ public class UnitTests
 		Play.Seconds(0.1f);
 		Assert.Equal(12, range.radius);
 		Assert.True(cannon.radarExists);
-		TurretAt<RadarScript>(levelMaster, 6, new Vector3(-3, 0, -4));
+		RadarScript radar = TurretAt<RadarScript>(levelMaster, 6, new Vector3(-3, 0, -4));
 		Play.Seconds(0.1f);
 		Assert.Equal(12, range.radius);
+		SphereCollider radarRange = radar.GetComponent<SphereCollider>();
+		float radarRadius = radarRange.radius;
+		radar.UpdateRadius(2);
+		Assert.Equal((radarRadius * 2, 12f), (radarRange.radius, range.radius));
 	}
 
 	[Fact]
@@ -200,7 +206,10 @@ public class UnitTests
 		float speed = unit.speed;
 		Assert.True(Play.Until(() => unit.speed != speed, 5));
 		Assert.Equal(speed * 0.4f, unit.speed, 3);
+		// A slower unit comes in behind it: each keeps its own entry speed, and the first to leave gets its own back.
+		Enemy_FloatingUnit second = Play.Spawn((GameObject)Resources.Load("Enemy_Avertah"), unit.transform.position + new Vector3(0, 0, 0.5f)).GetComponent<Enemy_FloatingUnit>();
 		Assert.True(Play.Until(() => unit.speed == speed, 5));
 		Assert.True(unit.transform.position.z < 5);
+		Assert.Equal(95 * 0.4f, second.speed, 3);
 	}
 }
