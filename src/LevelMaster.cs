@@ -21,7 +21,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
     private UnityEngine.GameObject tempRadarZone;
 
-    private int sp;
+    private int turretRange;
 
     public UnityEngine.Vector3 cursorTurretPos;
 
@@ -45,17 +45,17 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
     private UnityEngine.GameObject tmpObj;
 
-    public int waveLevel = (int)-1;
+    public int waveLevel = -1;
 
-    public float difficultyMultiplier = (float)5;
+    public float difficultyMultiplier = 5;
 
-    public float waveLength = (float)30;
+    public float waveLength = 30;
 
-    public float intermissionTime = (float)15;
+    public float intermissionTime = 15;
 
     private float waveEndTime;
 
-    public float enemySpeed = (float)100;
+    public float enemySpeed = 100;
 
     public UnityEngine.GameObject[] enemyPrefabs;
 
@@ -63,7 +63,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
     private UnityEngine.Transform[] enemySpawnPoints;
 
-    public float respawnDelay = (float)1;
+    public float respawnDelay = 1;
 
     public int enemyCount;
 
@@ -79,14 +79,14 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     /// </summary>
     private int[] turretWidthInHex = new int[]
             {
-                (int)1, 
-                (int)3, 
-                (int)3, 
-                (int)3, 
-                (int)7, 
-                (int)7, 
-                (int)3, 
-                (int)7
+                1, 
+                3, 
+                3, 
+                3, 
+                7, 
+                7, 
+                3, 
+                7
             };
 
     /// <summary>
@@ -95,14 +95,14 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     /// </summary>
     private int[] turretCosts = new int[]
             {
-                (int)180, 
-                (int)365, 
-                (int)500, 
-                (int)485, 
-                (int)1320, 
-                (int)1420, 
-                (int)1600, 
-                (int)2000
+                180, 
+                365, 
+                500, 
+                485, 
+                1320, 
+                1420, 
+                1600, 
+                2000
             };
 
     private bool btnSelected;
@@ -167,20 +167,20 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             new int[][][]
             {
                 new int[][] {
-                    (int[])new int[]{(int)1, (int)0}, 
-                    (int[])new int[]{(int)0, (int)-1}, 
-                    (int[])new int[]{(int)-1, (int)-1}, 
-                    (int[])new int[]{(int)-1, (int)0}, 
-                    (int[])new int[]{(int)-1, (int)1}, 
-                    (int[])new int[]{(int)0, (int)1}
+                    new int[]{1, 0}, 
+                    new int[]{0, -1}, 
+                    new int[]{-1, -1}, 
+                    new int[]{-1, 0}, 
+                    new int[]{-1, 1}, 
+                    new int[]{0, 1}
                 }, 
                 new int[][] {
-                    (int[])new int[]{(int)1, (int)0}, 
-                    (int[])new int[]{(int)1, (int)-1}, 
-                    (int[])new int[]{(int)0, (int)-1}, 
-                    (int[])new int[]{(int)-1, (int)0}, 
-                    (int[])new int[]{(int)0, (int)1}, 
-                    (int[])new int[]{(int)1, (int)1}
+                    new int[]{1, 0}, 
+                    new int[]{1, -1}, 
+                    new int[]{0, -1}, 
+                    new int[]{-1, 0}, 
+                    new int[]{0, 1}, 
+                    new int[]{1, 1}
                 }
             };
 
@@ -214,21 +214,21 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     {
         // Overrides the inspector value of cashCount before it is written to PlayerPrefs and
         // StaticVars below.
-        cashCount = (int)350;
+        cashCount = 350;
         UnityEngine.PlayerPrefs.SetFloat("LevelStartTime", UnityEngine.Time.time);
-        UnityEngine.PlayerPrefs.SetInt("GameOver", (int)0);
-        UnityEngine.PlayerPrefs.SetInt("Win", (int)0);
+        UnityEngine.PlayerPrefs.SetInt("GameOver", 0);
+        UnityEngine.PlayerPrefs.SetInt("Win", 0);
         UnityEngine.PlayerPrefs.SetInt("Health", this.healthCount);
         UnityEngine.PlayerPrefs.SetInt("Cash", this.cashCount);
         UnityEngine.PlayerPrefs.SetInt("CurrentLevel", UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-        UnityEngine.PlayerPrefs.SetInt("LevelComplete", (int)0);
+        UnityEngine.PlayerPrefs.SetInt("LevelComplete", 0);
 
         // A non-zero saved score carries over from earlier levels. A missing or zero score starts
         // the level at 0.
         if (UnityEngine.PlayerPrefs.HasKey("Score") && UnityEngine.PlayerPrefs.GetInt("Score") != 0)
             scoreCount = UnityEngine.PlayerPrefs.GetInt("Score");
         else
-            scoreCount = (int)0;
+            scoreCount = 0;
 
         // StaticVars is looked up by name. When the scene has none, a temporary holder is created
         // and seeded with this level's starting values.
@@ -293,13 +293,13 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             };
         // Wave data is looked up by build index minus one, so the first playable scene is expected
         // at build index 1.
-        waves = this.staticStates.WavesForLevel((int)UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex - (int)1);
+        waves = this.staticStates.WavesForLevel(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex - 1);
 
         this.waveActive = true;
         // SetNextWave pre-increments waveLevel, so starting at -1 makes the first wave index 0.
-        waveLevel = (int)-1;
+        waveLevel = -1;
         SetNextWave();
-        structureIndex = (int)0;
+        structureIndex = 0;
 
         hexGrids.SetActive(false);
     }
@@ -308,7 +308,6 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     {
         if (btnSelected)
         {
-            UnityEngine.Vector3 pos = UnityEngine.Input.mousePosition;
             ((Level_CameraMove)mainCamera
                 .GetComponent(typeof(Level_CameraMove)))
                 .turretMenuActive = true;
@@ -317,7 +316,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             UnityEngine.RaycastHit floorHit = new UnityEngine.RaycastHit();
             UnityEngine.RaycastHit cursorHit = new UnityEngine.RaycastHit();
 
-            if (UnityEngine.Physics.Raycast(floorRay, out floorHit, (float)1000, this.groundLayerMask))
+            if (UnityEngine.Physics.Raycast(floorRay, out floorHit, 1000, this.groundLayerMask))
             {
                 // Pushes the preview forward in z by 20 × fieldOfView / camera pitch. For example,
                 // fov 60 and pitch 60 gives an offset of 20 units. The eulerAngles.x of the camera
@@ -327,7 +326,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
                 // Casts straight down from the preview position, so the chosen tile is the one
                 // under the turret and not the one under the mouse.
-                if (UnityEngine.Physics.Raycast(cursorTurretPos, -UnityEngine.Vector3.up, out cursorHit, (float)1000, this.placementLayerMask))
+                if (UnityEngine.Physics.Raycast(cursorTurretPos, -UnityEngine.Vector3.up, out cursorHit, 1000, this.placementLayerMask))
                 {
                     lastHitObj = cursorHit.collider.gameObject;
 
@@ -346,7 +345,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
                             {
                                 ((PlacementPlane)selectedObj.GetComponent(typeof(PlacementPlane))).tag = "Grid_Selected";
                                 SelectGrids(this.hoverMat);
-                                placementCenter = new UnityEngine.Vector3(selectedObj.transform.position.x, selectedObj.transform.position.y + (float)1.3, selectedObj.transform.position.z);
+                                placementCenter = new UnityEngine.Vector3(selectedObj.transform.position.x, selectedObj.transform.position.y + 1.3f, selectedObj.transform.position.z);
                                 gridsSelected = true;
                             }
                             else if (turretWidthInHex[(int)this.btnIndex] == 3)
@@ -355,26 +354,26 @@ public class LevelMaster : UnityEngine.MonoBehaviour
                                 // neighbours dir and dir + 1, searching directions 0 to 5. When
                                 // the second neighbour is blocked, the tags are cleared and the
                                 // next dir is tried. When no pair is found, nothing is selected.
-                                int dir = (int)0;
+                                int dir = 0;
                                 int next;
                                 UnityEngine.GameObject q;
 
                                 while (dir < 6)
                                 {
-                                    next = (int)0;
-                                    q = this.findHex((int)dir);
+                                    next = 0;
+                                    q = this.findHex(dir);
                                     if (q != null && ((PlacementPlane)q.GetComponent(typeof(PlacementPlane))).isOpen)
                                     {
                                         ((PlacementPlane)q.GetComponent(typeof(PlacementPlane))).tag = "Grid_Selected";
 
                                         // Wraps direction 5 back to 0 so the last pair is (5, 0).
                                         if (dir == 5)
-                                            next = (int)0;
+                                            next = 0;
                                         else
                                             next = dir + 1;
 
 
-                                        q = this.findHex((int)next);
+                                        q = this.findHex(next);
                                         if (q != null && ((PlacementPlane)q.GetComponent(typeof(PlacementPlane))).isOpen)
                                         {
                                             ((PlacementPlane)q.GetComponent(typeof(PlacementPlane))).tag = "Grid_Selected";
@@ -404,53 +403,37 @@ public class LevelMaster : UnityEngine.MonoBehaviour
                                 // Width 7: the hovered tile and all six neighbours must be open.
                                 // Open neighbours are tagged either way, so a partial fit is shown
                                 // in unavailableMat and gridsSelected stays false.
-                                int openGrids = (int)0;
-                                UnityEngine.GameObject tmpObj;
+                                int openGrids = 0;
+                                UnityEngine.GameObject neighbour;
 
-                                for (int dir = (int)0; dir < 6; dir++)
+                                for (int dir = 0; dir < 6; dir++)
                                 {
-                                    tmpObj = this.findHex((int)dir);
-                                    if (tmpObj != null && ((PlacementPlane)tmpObj.GetComponent(typeof(PlacementPlane))).isOpen)
+                                    neighbour = this.findHex(dir);
+                                    if (neighbour != null && ((PlacementPlane)neighbour.GetComponent(typeof(PlacementPlane))).isOpen)
                                     {
                                         openGrids += 1;
-                                        ((PlacementPlane)tmpObj.GetComponent(typeof(PlacementPlane))).tag = "Grid_Selected";
+                                        ((PlacementPlane)neighbour.GetComponent(typeof(PlacementPlane))).tag = "Grid_Selected";
                                     }
                                 }
 
                                 if (openGrids == 6)
                                 {
                                     SelectGrids(this.hoverMat);
-                                    placementCenter = new UnityEngine.Vector3(selectedObj.transform.position.x, selectedObj.transform.position.y + (float)1.3, selectedObj.transform.position.z);
+                                    placementCenter = new UnityEngine.Vector3(selectedObj.transform.position.x, selectedObj.transform.position.y + 1.3f, selectedObj.transform.position.z);
                                     gridsSelected = true;
                                 }
                                 else
                                     SelectGrids(this.unavailableMat);
                             }
 
-                            // The radar zone template is scaled uniformly to sp before the preview
-                            // copy is made. sp was taken from the turret's collider radius when
-                            // dragging started.
+                            // The radar zone template is scaled uniformly to turretRange before the
+                            // preview copy is made. turretRange was taken from the turret's collider
+                            // radius when dragging started.
                             if (gridsSelected)
                             {
-                                int i1; 
-                                UnityEngine.Vector3 _vector;
-                                float _v;
-                                UnityEngine.Vector3 vector;
-
-                                i1 = (int)sp;
-                                _vector = this.radarZone.transform.localScale;
-                                _vector.x = _v = (float)i1;
-                                radarZone.transform.localScale = vector = _vector;
-                                i1 = (int)sp;
-                                _vector = this.radarZone.transform.localScale;
-                                _vector.y = _v = (float)i1;
-                                radarZone.transform.localScale = vector = _vector;
-                                i1 = (int)sp;
-                                _vector = this.radarZone.transform.localScale;
-                                _vector.z = _v = (float)i1;
-                                radarZone.transform.localScale = vector = _vector;
+                                radarZone.transform.localScale = new UnityEngine.Vector3(turretRange, turretRange, turretRange);
                                 // The preview sits at y = 0 and is rotated 90° about x.
-                                tempRadarZone = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.radarZone, new UnityEngine.Vector3(this.placementCenter.x, (float)0, this.placementCenter.z), UnityEngine.Quaternion.Euler((float)90, (float)0, (float)0));
+                                tempRadarZone = UnityEngine.Object.Instantiate(this.radarZone, new UnityEngine.Vector3(this.placementCenter.x, 0, this.placementCenter.z), UnityEngine.Quaternion.Euler(90, 0, 0));
                             }
                         }
                     }
@@ -459,7 +442,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
                 {
                     // The cursor left the placement layer. Everything is cleared so that a later
                     // release places nothing.
-                    if ((bool)lastHitObj)
+                    if (lastHitObj)
                     {
                         this.DeselectGrids();
                         lastHitObj = null;
@@ -473,24 +456,24 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
         // A drag starts only while the button is held, no drag is already running, and the button
         // shows onColor, which CheckTurretCosts sets only when the turret is affordable.
-        if (UnityEngine.Input.GetMouseButton((int)0) && !btnSelected)
+        if (UnityEngine.Input.GetMouseButton(0) && !btnSelected)
         {
-            for (int a = (int)0; a < UnityScript.Lang.Extensions.get_length(this.allButtons); a++)
+            for (int a = 0; a < UnityScript.Lang.Extensions.get_length(this.allButtons); a++)
                 if (this.allButtons[a].GetComponent<UnityEngine.GUITexture>().HitTest(UnityEngine.Input.mousePosition) && this.allButtons[a].GetComponent<UnityEngine.GUITexture>().color == this.onColor)
                 {
                     btnSelected = true;
-                    btnIndex = (float)a;
+                    btnIndex = a;
                     hexGrids.SetActive(true);
-                    cursorTurret = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.allStructures[(int)this.btnIndex], cursorTurretPos, UnityEngine.Quaternion.identity);
+                    cursorTurret = UnityEngine.Object.Instantiate(this.allStructures[(int)this.btnIndex], cursorTurretPos, UnityEngine.Quaternion.identity);
 
-                    UnityEngine.SphereCollider siO = (UnityEngine.SphereCollider)cursorTurret.transform.Find("Turret").GetComponent(typeof(UnityEngine.SphereCollider));
+                    UnityEngine.SphereCollider rangeCollider = (UnityEngine.SphereCollider)cursorTurret.transform.Find("Turret").GetComponent(typeof(UnityEngine.SphereCollider));
                     // Range = collider radius × x scale, truncated to an int at each step. For
                     // example, radius 12.7 gives 12, and 12 × 1.5 gives 18.
-                    sp = (int)siO.radius;
-                    sp = (int)(sp * cursorTurret.transform.Find("Turret").localScale.x);
+                    turretRange = (int)rangeCollider.radius;
+                    turretRange = (int)(turretRange * cursorTurret.transform.Find("Turret").localScale.x);
                     // The collider is removed from the preview copy only after its radius has been
                     // read.
-                    UnityEngine.Object.Destroy(((UnityEngine.SphereCollider)cursorTurret.transform.Find("Turret").GetComponent(typeof(UnityEngine.SphereCollider))));
+                    UnityEngine.Object.Destroy(rangeCollider);
                 }
             }
 
@@ -525,13 +508,13 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         upgradeStructure = this.structureToUpgrade.myUpgrade;
 
         // Turrets with no myUpgrade open no panel.
-        if ((UnityEngine.Object)this.upgradeStructure != null)
+        if (this.upgradeStructure != null)
         {
             this.upgradePanelOpen = true;
             ToggleUpgradeWindow();
             upgradeCost = this.structureToUpgrade.myUpgradeCost;
             string upName = this.structureToUpgrade.myUpgradeName;
-            this.upgradeText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Upgrade to ", upName), " for "), (object)(upgradeCost)), "?");
+            this.upgradeText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Upgrade to ", upName), " for "), upgradeCost), "?");
             // The confirm button is greyed out when cashCount is below the upgrade price.
             // UpdateGUI repeats this check on every refresh.
             CostCheckButton(this.upgradeBtn, this.upgradeCost);
@@ -543,10 +526,10 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         int maxWaveCount = this.waves.length;
 
         // waveLevel is zero-based, so the first wave is shown as "1 / n".
-        this.waveCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)(waveLevel + 1), " / "), (object)(maxWaveCount));
-        this.scoreCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, (object)(scoreCount));
-        this.healthCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, (object)(healthCount));
-        this.cashCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, (object)(cashCount));
+        this.waveCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(waveLevel + 1, " / "), maxWaveCount);
+        this.scoreCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, scoreCount);
+        this.healthCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, healthCount);
+        this.cashCounter.GetComponent<UnityEngine.UI.Text>().text = RuntimeServices.op_Addition(string.Empty, cashCount);
         CheckTurretCosts();
         CostCheckButton(this.upgradeBtn, this.upgradeCost);
 
@@ -567,25 +550,23 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             arr = RuntimeServices.Coerce(arr, typeof(int[]));
 
         waveArr = (int[])arr;
-        int i = default(int);
-        i = (int)waveArr[1];
+        int i = waveArr[1];
         i -= 1;
         // The entry was already removed, but waveArr still holds the enemy ID read below.
         if (i == 0)
-            this.waveArray.RemoveAt((int)waveSlot);
+            this.waveArray.RemoveAt(waveSlot);
         else
         {
-            waveArr[1] = (int)i;
-            waveArray[waveSlot] = (object)waveArr;
+            waveArr[1] = i;
+            waveArray[waveSlot] = waveArr;
         }
 
-        enemyID = (int)waveArr[0];
+        enemyID = waveArr[0];
 
-        int respawnLocation = default(int);
-        respawnLocation = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(this.enemySpawnPoints));
+        int respawnLocation = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(this.enemySpawnPoints));
 
         // The enemy spawns 0.5 above a random spawn point, using that point's rotation.
-        UnityEngine.Object.Instantiate(this.enemyPrefabs[enemyID], new UnityEngine.Vector3(this.enemySpawnPoints[respawnLocation].position.x, this.enemySpawnPoints[respawnLocation].position.y + (float)0.5, this.enemySpawnPoints[respawnLocation].position.z), this.enemySpawnPoints[respawnLocation].rotation);
+        UnityEngine.Object.Instantiate(this.enemyPrefabs[enemyID], new UnityEngine.Vector3(this.enemySpawnPoints[respawnLocation].position.x, this.enemySpawnPoints[respawnLocation].position.y + 0.5f, this.enemySpawnPoints[respawnLocation].position.z), this.enemySpawnPoints[respawnLocation].rotation);
     }
 
     public virtual void SetNextWave()
@@ -599,7 +580,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         this.waveArray = (UnityScript.Lang.Array)arr;
 
         // multiplier = 1 + 0.005 × waveLevel². For example, wave 0 gives 1, and wave 10 gives 1.5.
-        difficultyMultiplier = UnityEngine.Mathf.Pow(this.waveLevel, (float)2) * (float)0.005 + 1;
+        difficultyMultiplier = UnityEngine.Mathf.Pow(this.waveLevel, 2) * 0.005f + 1;
         // The division builds on the previous value, so spawn spacing shrinks with each wave. For
         // example, from 1 s, waves 0 to 2 leave about 1 / (1 × 1.005 × 1.02) ≈ 0.976 s.
         respawnDelay /= this.difficultyMultiplier;
@@ -632,8 +613,8 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         // Spawns are scheduled at 0, d, 2d, and so on. With d = 1 and count 4, enemies appear at
         // 0, 1, 2 and 3 s. The spawn times are fixed here and do not change when respawnDelay
         // changes later.
-        for (int i = 0; (int)i < count; i++)
-            Invoke("SpawnNewEnemy", (float)(this.respawnDelay * i));
+        for (int i = 0; i < count; i++)
+            Invoke("SpawnNewEnemy", this.respawnDelay * i);
 
         this.waveActive = true;
     }
@@ -645,9 +626,9 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         // When waves remain, the next wave starts after intermissionTime. After the last wave, the
         // level is counted as won.
         if (this.waveLevel < this.waves.length - 1)
-            Invoke("SetNextWave", (float)this.intermissionTime);
+            Invoke("SetNextWave", this.intermissionTime);
         else
-            FinishLevel((int)1);
+            FinishLevel(1);
     }
 
     public virtual void TransitionToNextScene()
@@ -666,7 +647,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         staticStates.SetAll(this.healthCount, this.scoreCount, this.cashCount);
         staticStates.AllSet(true);
         // Restores normal game speed in case it was changed during play.
-        UnityEngine.Time.timeScale = (float)1;
+        UnityEngine.Time.timeScale = 1;
         UnityEngine.PlayerPrefs.SetInt("Health", this.healthCount);
         UnityEngine.PlayerPrefs.SetInt("Score", this.scoreCount);
         UnityEngine.PlayerPrefs.SetInt("Cash", this.cashCount);
@@ -675,7 +656,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
         // The game is over on a loss, or on a win at level build index 8.
         if (victory == 0 || (UnityEngine.PlayerPrefs.GetInt("CurrentLevel") == 8 && victory != 0))
-            UnityEngine.PlayerPrefs.SetInt("GameOver", (int)1);
+            UnityEngine.PlayerPrefs.SetInt("GameOver", 1);
 
         UnityEngine.PlayerPrefs.SetFloat("LevelEndTime", UnityEngine.Time.time);
         // Adds this level's play time to the running total kept across levels.
@@ -687,14 +668,14 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             UnityEngine.PlayerPrefs.SetInt("LevelsDone", UnityEngine.PlayerPrefs.GetInt("CurrentLevel"));
 
         // The scene is loaded 4 s later, so the end state is visible first.
-        Invoke("TransitionToNextScene", (float)4);
+        Invoke("TransitionToNextScene", 4);
     }
 
     public virtual void PlaceTurret(int btnNumber)
     {
-        structureIndex = (int)btnNumber;
+        structureIndex = btnNumber;
         this.UpdateGUI();
-        UnityEngine.GameObject newStructure = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.allStructures[this.structureIndex], this.placementCenter, UnityEngine.Quaternion.identity);
+        UnityEngine.GameObject newStructure = UnityEngine.Object.Instantiate(this.allStructures[this.structureIndex], this.placementCenter, UnityEngine.Quaternion.identity);
 
         // Three-hex turrets face the hovered tile. The other sizes get a random yaw between 0 and
         // 359.
@@ -702,12 +683,11 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             newStructure.transform.LookAt(this.hitObj.transform.position);
         else
         {
-            int num = UnityEngine.Random.Range(0, (int)360);
-            UnityEngine.Vector3 localScale = newStructure.transform.localEulerAngles;
-            float _v;
+            int num = UnityEngine.Random.Range(0, 360);
+            UnityEngine.Vector3 localEulerAngles = newStructure.transform.localEulerAngles;
 
-            localScale.y = _v = num;
-            newStructure.transform.localEulerAngles = localScale;
+            localEulerAngles.y = num;
+            newStructure.transform.localEulerAngles = localEulerAngles;
         }
 
         // The tiles are marked taken before the cost is charged, and the money is taken only after
@@ -719,7 +699,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
     public virtual void CheckTurretCosts()
     {
-        for (int g = (int)0; g < UnityScript.Lang.Extensions.get_length(this.allStructures); g++)
+        for (int g = 0; g < UnityScript.Lang.Extensions.get_length(this.allStructures); g++)
             if (this.turretCosts[g] > cashCount)
                 this.allButtons[g].GetComponent<UnityEngine.GUITexture>().color = this.disabledColor;
             else
@@ -745,7 +725,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         UnityEngine.Quaternion newRot = focusedPlane.myStructure.transform.rotation;
         UnityEngine.Object.Destroy(focusedPlane.myStructure);
 
-        UnityEngine.GameObject newStructure = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.upgradeStructure, oldPos, newRot);
+        UnityEngine.GameObject newStructure = UnityEngine.Object.Instantiate(this.upgradeStructure, oldPos, newRot);
         focusedPlane.myStructure = newStructure;
 
         cashCount = cashCount - upgradeCost;
@@ -778,7 +758,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     {
         // The tag set drives selection. Whatever currently holds "Grid_Selected" gets the
         // material.
-        selectedGrids = UnityEngine.GameObject.FindGameObjectsWithTag(("Grid_Selected"));
+        selectedGrids = UnityEngine.GameObject.FindGameObjectsWithTag("Grid_Selected");
 
         foreach (UnityEngine.GameObject hit in this.selectedGrids)
             hit.GetComponent<UnityEngine.Renderer>().material = mat;
@@ -786,7 +766,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
 
     public virtual void DeselectGrids()
     {
-        selectedGrids = UnityEngine.GameObject.FindGameObjectsWithTag(("Grid_Selected"));
+        selectedGrids = UnityEngine.GameObject.FindGameObjectsWithTag("Grid_Selected");
 
         foreach (UnityEngine.GameObject hit in this.selectedGrids)
         {
@@ -816,8 +796,7 @@ public class LevelMaster : UnityEngine.MonoBehaviour
             avgZ += hit.transform.position.z;
         }
 
-        UnityEngine.Vector3 cent = new UnityEngine.Vector3((avgX) / 3, (float)0, (avgZ) / 3);
-        return (cent);
+        return new UnityEngine.Vector3(avgX / 3, 0, avgZ / 3);
     }
 
     /// <summary>
@@ -845,9 +824,9 @@ public class LevelMaster : UnityEngine.MonoBehaviour
     {
         // Tile names must be "Q-R" integers. Neighbours are looked up by the name
         // "turretHexGrid/Q-R", so a missing tile returns null.
-        HexName = ((UnityEngine.Transform)lastHitObj.transform).name;
+        HexName = lastHitObj.transform.name;
 
-        HexQR = HexName.Split(new char[] { ("-"[0]) });
+        HexQR = HexName.Split('-');
 
         int Q = UnityBuiltins.parseInt(HexQR[0]);
         int R = UnityBuiltins.parseInt(HexQR[1]);
@@ -857,9 +836,6 @@ public class LevelMaster : UnityEngine.MonoBehaviour
         neighbourHexQ = Q + HexDirections[offset][hxdir][0];
         neighbourHexR = R + HexDirections[offset][hxdir][1];
 
-        return UnityEngine.GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("turretHexGrid/", (object)(neighbourHexQ)), "-"), (object)(neighbourHexR)));
-    }
-
-    public LevelMaster() {
+        return UnityEngine.GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("turretHexGrid/", neighbourHexQ), "-"), neighbourHexR));
     }
 }
