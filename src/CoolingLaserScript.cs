@@ -46,7 +46,7 @@ public class CoolingLaserScript : Turret_Base
 	public virtual void Update()
 	{
 		int i;
-		if( ( bool )myTarget )
+		if( myTarget )
 		{
 			// The beam end sits three units below the target's pivot.
 			targetCenter = new Vector3( myTarget.position.x, ( myTarget.position.y - 3 ), myTarget.position.z );

@@ -14,7 +14,7 @@ public class ElectricitySparkDestroy : MonoBehaviour
 	public virtual void Update()
 	{
 		// Removes the object only once its particle system has no live particles left.
-		if( ( bool )ps && !ps.IsAlive() )
+		if( ps && !ps.IsAlive() )
 		{
 			UnityEngine.Object.Destroy( gameObject );
 		}

@@ -58,7 +58,7 @@ public class Enemy_FloatingUnit : Enemy_Base {
 		// body stays level.
 		tankCompas.LookAt(path.vectorPath[currentWaypoint]);
 		tankBody.rotation = Quaternion.Lerp (tankBody.rotation, tankCompas.rotation, Time.deltaTime*turnSpeed);
-		tankBody.localEulerAngles = new Vector3 (0,((Transform)tankCompas.gameObject.transform).localEulerAngles.y, 0);
+		tankBody.localEulerAngles = new Vector3 (0,tankCompas.localEulerAngles.y, 0);
 		
 		//Check if we are close enough to the next waypoint
 		//If we are, proceed to follow the next waypoint

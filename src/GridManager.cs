@@ -126,11 +126,11 @@ public class GridManager : MonoBehaviour
 				if (x == gridDesign[i][0]) {
 					for (float y = 0; y < gridHeightInHexes; y++) {
 						if (y == gridDesign[i][1]) {
-							GameObject hexagonInstance = (GameObject) GameObject.Instantiate(hex);
+							GameObject hexagonInstance = GameObject.Instantiate(hex);
 							
 							// Named "column-row", e.g. "3-5".
 							hexagonInstance.gameObject.name = x + "-" + y; //set hexagon game object to its grid position
-							Vector2 gridPos = new Vector2((float)x, y);
+							Vector2 gridPos = new Vector2(x, y);
 							
 							calcWorldCoord(gridPos); //to set hexagon prefab to where it has to be in the world (in global space)
 							hexagonInstance.transform.position = worldCoord; //hexagonInstance knows where it has to be in global space

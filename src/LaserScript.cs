@@ -46,7 +46,7 @@ public class LaserScript : Turret_Base
 	public virtual void Update()
 	{
 		int i;
-		if( ( bool )myTarget )
+		if( myTarget )
 		{
 			// The beam ends one unit above the target's pivot.
 			targetCenter = new Vector3( myTarget.position.x, ( myTarget.position.y + 1 ), myTarget.position.z );

@@ -25,7 +25,6 @@ public class MainMenuScript : MonoBehaviour
 
     void Start()
     {
-        GameObject mainMenu = null;
     }
 
     void Update()
