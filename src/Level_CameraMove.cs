@@ -51,18 +51,18 @@ public class Level_CameraMove : MonoBehaviour
                     var prevMagnitude = (touchZeroPrevPos - touchOnePrevPos).magnitude;
                     var currentMagnitude = (touchZero.position - touchOne.position).magnitude;
 
-                    var magDelta1 = (touchZeroPrevPos - touchZero.position).y;
-                    var magDelta2 = (touchOnePrevPos - touchOne.position).y;
+                    var touchZeroDeltaY = (touchZeroPrevPos - touchZero.position).y;
+                    var touchOneDeltaY = (touchOnePrevPos - touchOne.position).y;
 
-                    var magDelta3 = (touchZeroPrevPos - touchZero.position).x;
-                    var magDelta4 = (touchOnePrevPos - touchOne.position).x;
+                    var touchZeroDeltaX = (touchZeroPrevPos - touchZero.position).x;
+                    var touchOneDeltaX = (touchOnePrevPos - touchOne.position).x;
 
-                    var absOne = Mathf.Abs(magDelta1) + Mathf.Abs(magDelta2);
+                    var absDeltaY = Mathf.Abs(touchZeroDeltaY) + Mathf.Abs(touchOneDeltaY);
 
                     // Tilt only when both fingers move the same vertical direction (equal signed
                     // and absolute sums) and vertical motion outweighs horizontal; anything else
                     // counts as a pinch zoom.
-                    if (Mathf.Abs(magDelta1 + magDelta2) == absOne && absOne > Mathf.Abs(magDelta3) + Mathf.Abs(magDelta4))
+                    if (Mathf.Abs(touchZeroDeltaY + touchOneDeltaY) == absDeltaY && absDeltaY > Mathf.Abs(touchZeroDeltaX) + Mathf.Abs(touchOneDeltaX))
                     {
                         var angleBetweenForwards = Vector3.Angle(Vector3.forward, transform.forward);
 
