@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 14 to 17: the HUD buttons, the cameras and the scene helpers.</summary>
+/// <summary>The HUD buttons, the cameras and the scene helpers.</summary>
 public class ControlTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 0 to 7: the start, the level's course, the hex grids, placement and upgrade.</summary>
+/// <summary>The start, the level's course, the hex grids, placement and upgrade.</summary>
 public class LevelTests
 {
 	[Fact]

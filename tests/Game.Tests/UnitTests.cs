@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 to 13: the enemies and what the turrets do to them, in a loaded level.</summary>
+/// <summary>The enemies and what the turrets do to them, in a loaded level.</summary>
 public class UnitTests
 {
 	static Enemy_FloatingUnit FirstEnemy(out LevelMaster levelMaster, float seconds = 1)
