@@ -99,20 +99,20 @@ public class GridManager : MonoBehaviour
 	/// <summary>
 	/// Creates hexagonal grid in space
 	/// </summary>
-	/// <param name="typeName">Sets name to the grid</param>
-	public virtual void createGrid (object typeName) {
+	/// <param name="grid">The grid to fill: enemyPathGrid or turretHexGrid</param>
+	public virtual void createGrid (object grid) {
 		//initiate variables
-		GameObject gridCategory = (GameObject)typeName; //first gridSection will always be enemyPath for start
+		GameObject gridCategory = (GameObject)grid; //first gridSection will always be enemyPath for start
 		GameObject hex = null;
 		int[][] gridDesign = {new int[2]};		
 		float gridVerticalOffset = default(float);
 		// Compared by reference against the two grid objects.
-		if (typeName == enemyPathGrid) {
+		if (grid == enemyPathGrid) {
 			gridDesign = (int[][])enemyPathGridsCoords;
 			hex = enemyPathHex;
 			// Enemy path hexes sit half a unit below the turret hexes.
 			gridVerticalOffset = -0.5f;
-		} else if (typeName == turretHexGrid) {
+		} else if (grid == turretHexGrid) {
 			gridDesign = (int[][])turretGridsCoords;
 			hex = turretHex;
 			gridVerticalOffset = 0;

@@ -64,7 +64,7 @@ public class StaticVarsScript : MonoBehaviour
 	/// </summary>
 	public virtual UnityScript.Lang.Array WavesForLevel( int level )
 	{
-		return new UnityScript.Lang.Array( levelWaves[level].Select( wave => (object)new UnityScript.Lang.Array( wave.Select( entry => (object)entry.Clone() ).ToArray() ) ).ToArray() );
+		return new UnityScript.Lang.Array( levelWaves[level].Select( wave => (object)new UnityScript.Lang.Array( wave.Select( entry => entry.Clone() ).ToArray() ) ).ToArray() );
 	}
 
 	private static int[][] Cells( int firstColumn, int lastColumn, int firstRow, int lastRow )
